@@ -9,7 +9,7 @@ public class Cloud : MonoBehaviour
     public CloudData currentCloud;
 
     private bool isLoading = false;
-    private string url = "https://api.game-backend.example/global/";
+    public string url = "https://api.game-backend.example/global/";
     private IEnumerator currentCo;
 
     public static Cloud Instance
@@ -32,7 +32,7 @@ public class Cloud : MonoBehaviour
         }
     }
 
-    public void playTrack(string id, int moves, bool perfect, float time, bool cleared, bool left, bool restarted, int rank)
+    public void playTrack(string id, int moves, bool perfect, float time, bool cleared, bool left, bool restarted, int rank = 0)
     {
         StartCoroutine(playTrackSend(id, moves, perfect, time, cleared, left, restarted, rank));
     }

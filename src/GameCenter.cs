@@ -23,6 +23,7 @@ public class GameCenter : MonoBehaviour
         {
             DontDestroyOnLoad(gameObject);
             instance = this;
+            Init();
         }
 
         // otherwise, if we do, kill this thing

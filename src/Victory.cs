@@ -295,7 +295,7 @@ public class Victory : MonoBehaviour {
 			countText.text = count.ToString();
 			movesText.text = (moves - 1).ToString();
 			timeText.text = time;
-			Sequence panel = DOTween.Sequence();
+			DG.Tweening.Sequence panel = DOTween.Sequence();
 			panel.Pause();
 			panel.Append(countText.DOFade(1 , 0.35f));
 			panel.Append(timeText.DOFade(1 , 0.35f));

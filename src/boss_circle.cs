@@ -21,7 +21,7 @@ public class boss_circle : MonoBehaviour {
     float newX;
     float newY;
 
-    Sequence tweenSequence;
+    DG.Tweening.Sequence tweenSequence;
 
 
 

@@ -33,7 +33,7 @@ public class boss_goal : MonoBehaviour
 
     boss1.RotateType type;
 
-    Sequence tweenSequence;
+    DG.Tweening.Sequence tweenSequence;
 
     
     public void Setup(boss1.boss_circle_settings settings)

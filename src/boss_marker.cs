@@ -17,7 +17,7 @@ public class boss_marker : MonoBehaviour
     private float speed = 5f;
     private float distance = 80f;
     private boss1.RotateType type;
-    private Sequence tweenSequence;
+    private DG.Tweening.Sequence tweenSequence;
 
     public void Setup(boss1.boss_circle_settings settings)
     {

@@ -311,8 +311,8 @@ public class btn_tick : MonoBehaviour {
         this.onTick.Invoke();
         if (drain > 0)
         {
-            if (cameraController.instance != null)
-                cameraController.instance.remove(drain);
+            if (functions.instance != null)
+                functions.instance.remove(drain);
             FloatingText.instance.triggerN("-" + drain, this.transform.position);
         }
         if (serialEvents.Count > 0)

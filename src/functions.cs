@@ -22,7 +22,7 @@ public class functions : MonoBehaviour
     public bool locked;
     public Text timerText;
     public Image warningImg;
-    Sequence warningSequence;
+    DG.Tweening.Sequence warningSequence;
     public Image skullImg;
     Color skullColor;
 
@@ -90,7 +90,7 @@ public class functions : MonoBehaviour
         DOTween.Kill("skull_punch");
         skullImg.color = skullColor;
 
-        Sequence s = DOTween.Sequence();
+        DG.Tweening.Sequence s = DOTween.Sequence();
         countT.DOPunchPosition(new Vector3(0, 10, 0), 0.5f, 10, 20f).SetId("skull_punch").OnComplete(skullComplete);
         s.Append(skullImg.DOColor(Color.white, 0.05f)).Append(skullImg.DOColor(skullColor, 0.05f)).SetLoops(8, LoopType.Restart).SetId("skull");
     }
