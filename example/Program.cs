@@ -96,7 +96,7 @@ public static class Program
             default:
                 return "unknown command: " + string.Join(" ", w);
         }
-        Host.Frame();
+        Host.Run(0.2f);
         Settle();
         return null;
     }

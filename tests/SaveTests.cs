@@ -1,0 +1,25 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests : GameTest
+{
+    [Fact]
+    public void Job01_SaveFile_MadeOnFirstStart_LoadedAfter_Cleared()
+    {
+        LoadLevel();
+        string file = Path.Combine(Data, "imprint_X.dat");
+        Assert.True(File.Exists(file));
+        GameData.instance.save.slot.powerups = 7;
+        GameData.instance.saveAll();
+
+        Host.Reset();
+        Application.persistentDataPath = Data;
+        LoadLevel();
+        Assert.Equal(7, GameData.instance.save.slot.powerups);
+
+        GameData.instance.clearAll();
+        Assert.False(File.Exists(file));
+        Assert.Equal(0, GameData.instance.save.slot.powerups);
+    }
+}
