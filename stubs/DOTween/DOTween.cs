@@ -274,8 +274,9 @@ namespace DG.Tweening
         public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { t.onPlay = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.paused = true; return t; }
-        public static T Play<T>(this T t) where T : Tween { t.paused = false; return t; }
+        // Like DOTween, pausing or playing a tween that was never made only does nothing.
+        public static T Pause<T>(this T t) where T : Tween { if (t != null) t.paused = true; return t; }
+        public static T Play<T>(this T t) where T : Tween { if (t != null) t.paused = false; return t; }
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
