@@ -75,14 +75,14 @@ public class LevelTests : GameTest
         LoadLevel();
         Powers powers = Powers.instance;
         Assert.False(powers.btn1.activeSelf);
-        GameData.instance.save.slot.powerups = 6;
+        GameData.instance.save.slot.powerups = 5;
         powers.AddPower();
         Assert.True(powers.btn1.activeSelf);
 
         Tap("power0");
         Assert.Equal(0.25f, Time.timeScale);
         Assert.Equal("slowdown", AudioMixerSnapshot.active.name);
-        Assert.Equal(5, GameData.instance.save.slot.powerups);
+        Assert.Equal(4, GameData.instance.save.slot.powerups);
         Host.Run(30.1f);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Played(SFXManager.instance.source, "skill1end"));
@@ -92,8 +92,8 @@ public class LevelTests : GameTest
         Assert.Equal("4", functions.instance.text.text);
         Tap("power1");
         Assert.Equal("6", functions.instance.text.text);
-        Assert.Equal(1, GameData.instance.save.slot.powerups);
-        Assert.Equal("X2", powers.count1.text);
+        Assert.Equal(0, GameData.instance.save.slot.powerups);
+        Assert.False(powers.btn1.activeSelf);
 
         powers.SpawnBonus();
         Host.Frame();

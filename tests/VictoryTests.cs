@@ -124,21 +124,27 @@ public class VictoryTests : GameTest
         using PlayRecordBackend backend = new PlayRecordBackend();
         backend.Start();
         Host.AddScene("world0", () => { });
+        void Await(int n)
+        {
+            for (int i = 0; i < 250 && backend.Records.Count < n; i++)
+            {
+                Thread.Sleep(20);
+                Host.Frame();
+            }
+        }
         LoadLevel(backend.Url);
         Win();
+        Await(1);
         Host.Run(6f);
         Victory.instance.btns[1].onClick.Invoke();
         Host.Run(2f);
         Host.Click(Find("C"));
         Host.Press(KeyCode.R);
+        Await(2);
         Host.Run(2f);
         Host.Press("Cancel");
         Find("exit").GetComponent<Button>().onClick.Invoke();
-        for (int i = 0; i < 250 && backend.Records.Count < 3; i++)
-        {
-            Thread.Sleep(20);
-            Host.Frame();
-        }
+        Await(3);
         JsonElement[] r = backend.Records.Select(b => JsonDocument.Parse(b).RootElement).ToArray();
         Assert.Equal(3, r.Length);
         Assert.All(r, e => Assert.Equal("1-1", e.GetProperty("lvlid").GetString()));
