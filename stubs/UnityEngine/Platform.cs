@@ -24,7 +24,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine(Text(message));
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + Text(message));
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + Text(message));
         static string Text(object message) => message == null ? "Null" : message.ToString();
     }

@@ -1,5 +1,4 @@
-// Stand-in for Unity's WWW: a real HTTP request (POST of the given body and headers) run as a Task that a
-// coroutine can wait on.
+// Stand-in for Unity's WWW: a real HTTP POST of the given body and headers, run as a Task that a coroutine waits on.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -12,7 +11,6 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task task;
-        string body = "";
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -20,34 +18,21 @@ namespace UnityEngine
         }
 
         public bool isDone => task.IsCompleted;
-        public string text => isDone ? body : "";
-        public string error { get; private set; }
         public override bool keepWaiting => !isDone;
 
-        async Task Send(string url, byte[] postData, Dictionary<string, string> headers)
+        static async Task Send(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            try
+            using var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(postData) };
+            foreach (var h in headers)
             {
-                using var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
-                if (postData != null) request.Content = new ByteArrayContent(postData);
-                if (headers != null)
-                    foreach (var h in headers)
-                    {
-                        if (h.Key.Equals("Content-Length", StringComparison.OrdinalIgnoreCase)) continue;
-                        if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
-                        {
-                            if (request.Content != null) request.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(h.Value);
-                        }
-                        else request.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                    }
-                using var response = await client.SendAsync(request).ConfigureAwait(false);
-                body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                // HttpClient sets Content-Length itself; Content-Type belongs to the body.
+                if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
+                    request.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(h.Value);
+                else if (!h.Key.Equals("Content-Length", StringComparison.OrdinalIgnoreCase))
+                    request.Headers.TryAddWithoutValidation(h.Key, h.Value);
             }
-            catch (Exception e)
-            {
-                error = e.Message;
-            }
+            // A request that fails ends the task all the same: the coroutine goes on, as with Unity's WWW error.
+            using var response = await client.SendAsync(request).ConfigureAwait(false);
         }
     }
 }
