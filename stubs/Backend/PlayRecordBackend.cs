@@ -1,5 +1,6 @@
-// Stand-in for the game's play-record backend (Cloud posts each play record to url + "progress"):
-// a local HTTP server that keeps every posted JSON body in arrival order.
+// Replacement for the game's play-record backend, which can't be had here (Cloud posts each play record to
+// url + "progress"): an HTTP listener on 127.0.0.1 that keeps each posted JSON body in arrival order and answers
+// with the number kept.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,9 +14,9 @@ namespace Backend
     public class PlayRecordBackend : IDisposable
     {
         readonly List<string> records = new List<string>();
-        HttpListener listener;
-        Task loop;
+        readonly HttpListener listener = new HttpListener();
 
+        // The address to give Cloud, e.g. "http://127.0.0.1:40123/".
         public string Url { get; private set; }
 
         public IReadOnlyList<string> Records
@@ -25,72 +26,49 @@ namespace Backend
 
         public void Start()
         {
-            if (listener != null) throw new InvalidOperationException("PlayRecordBackend already started");
-            for (int attempt = 0; ; attempt++)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-
-                string url = "http://127.0.0.1:" + port + "/";
-                var l = new HttpListener();
-                l.Prefixes.Add(url);
-                try { l.Start(); }
-                catch (HttpListenerException) when (attempt < 5) { l.Close(); continue; } // port taken meanwhile
-                listener = l;
-                Url = url;
-                break;
-            }
-            loop = Task.Run(AcceptLoop);
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            Task.Run(Serve);
         }
 
-        async Task AcceptLoop()
+        async Task Serve()
         {
-            var l = listener;
-            while (l.IsListening)
+            while (true)
             {
-                HttpListenerContext ctx;
-                try { ctx = await l.GetContextAsync().ConfigureAwait(false); }
-                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException) { break; }
-                try { Handle(ctx); }
-                catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException) { }
+                HttpListenerContext context;
+                try
+                {
+                    context = await listener.GetContextAsync();
+                }
+                catch (Exception) when (!listener.IsListening)
+                {
+                    return;
+                }
+                string answer = "not found";
+                context.Response.StatusCode = 404;
+                if (context.Request.HttpMethod == "POST" && context.Request.Url.AbsolutePath == "/progress")
+                {
+                    string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    lock (records)
+                    {
+                        records.Add(body);
+                        answer = records.Count.ToString();
+                    }
+                    context.Response.StatusCode = 200;
+                }
+                byte[] bytes = Encoding.UTF8.GetBytes(answer);
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
             }
-        }
-
-        void Handle(HttpListenerContext ctx)
-        {
-            var req = ctx.Request;
-            var res = ctx.Response;
-            int status = 404;
-            string answer = "not found";
-            if (req.HttpMethod == "POST" && req.Url.AbsolutePath == "/progress")
-            {
-                string body;
-                using (var reader = new StreamReader(req.InputStream, req.ContentEncoding ?? Encoding.UTF8))
-                    body = reader.ReadToEnd();
-                int count;
-                lock (records) { records.Add(body); count = records.Count; }
-                status = 200;
-                answer = count.ToString();
-            }
-            byte[] bytes = Encoding.UTF8.GetBytes(answer);
-            res.StatusCode = status;
-            res.ContentType = "text/plain; charset=utf-8";
-            res.ContentLength64 = bytes.Length;
-            res.OutputStream.Write(bytes, 0, bytes.Length);
-            res.Close();
         }
 
         public void Dispose()
         {
-            var l = listener;
-            if (l == null) return;
-            try { l.Stop(); } catch (ObjectDisposedException) { }
-            try { loop?.Wait(TimeSpan.FromSeconds(5)); } catch (AggregateException) { }
-            l.Close();
-            listener = null;
-            loop = null;
+            listener.Close();
         }
     }
 }
