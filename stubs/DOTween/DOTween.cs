@@ -7,9 +7,9 @@ using System.Collections.Generic;
 namespace DG.Tweening
 {
     public enum LogBehaviour { Default, Verbose, ErrorsOnly }
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InExpo, OutExpo }
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum Ease { Unset, Linear, OutQuad, InExpo }
+    public enum LoopType { Restart, Yoyo }
+    public enum RotateMode { Fast }
     public delegate void TweenCallback();
 
     public static class DOTween
@@ -79,10 +79,7 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
                 case Ease.InExpo: return t <= 0f ? 0f : MathF.Pow(2f, 10f * (t - 1f));
-                case Ease.OutExpo: return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
                 default: return t * (2f - t); // OutQuad, also for Unset
             }
         }
@@ -106,13 +103,13 @@ namespace DG.Tweening
         // Length of all loops (an infinite tween counts one loop, as a child of a sequence).
         internal float Span => Duration * (loops < 0 ? 1 : loops);
         internal virtual void Startup() { }
-        internal abstract void Goto(float local, int loopIndex);
+        internal abstract void Goto(float local);
         internal abstract void Rewind();
 
         internal void Kill() { killed = true; DOTween.Remove(this); }
 
         internal void RenderLoop(int li, float local) =>
-            Goto(loopType == LoopType.Yoyo && li % 2 == 1 ? Duration - local : local, li);
+            Goto(loopType == LoopType.Yoyo && li % 2 == 1 ? Duration - local : local);
 
         // Renders this tween at pos within its whole span (used when a sequence drives it).
         internal void RenderAt(float pos)
@@ -182,15 +179,14 @@ namespace DG.Tweening
         internal override float Duration => duration;
         internal override void Startup() => apply = init(this);
 
-        internal override void Goto(float local, int loopIndex)
+        internal override void Goto(float local)
         {
             if (apply == null || TargetGone) return;
             float p = duration > 0f ? DOTween.Evaluate(ease, local / duration) : 1f;
-            if (loopType == LoopType.Incremental) p += loopIndex;
             apply(p);
         }
 
-        internal override void Rewind() { if (started) Goto(0f, 0); }
+        internal override void Rewind() { if (started) Goto(0f); }
     }
 
     public sealed class Sequence : Tween
@@ -228,7 +224,7 @@ namespace DG.Tweening
         internal override float Duration => length;
 
         // Moves the timeline from the last rendered time to local; callbacks fire when it passes their time.
-        internal override void Goto(float local, int loopIndex)
+        internal override void Goto(float local)
         {
             float t = length > 0f ? DOTween.Evaluate(ease, local / length) * length : 0f;
             if (t >= last)
