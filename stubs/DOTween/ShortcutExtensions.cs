@@ -11,7 +11,7 @@ namespace DG.Tweening
     {
         // Transform
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
-            Vec(t, () => t.localPosition, v => t.localPosition = Snap(v, snapping), endValue, duration);
+            Vec(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
 
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration) =>
             Float(t, () => t.localPosition.x, x => { var v = t.localPosition; v.x = x; t.localPosition = v; }, endValue, duration);
@@ -36,7 +36,7 @@ namespace DG.Tweening
 
         public static Tweener DOPunchPosition(this Transform t, Vector3 punch, float duration, int vibrato = 10,
             float elasticity = 1f, bool snapping = false) =>
-            Punch(t, () => t.localPosition, v => t.localPosition = Snap(v, snapping), punch, duration, vibrato, elasticity);
+            Punch(t, () => t.localPosition, v => t.localPosition = v, punch, duration, vibrato, elasticity);
 
         // Shake: the local position moves through vibrato random offsets (UnityEngine.Random) within strength, shrinking
         // to nothing with fadeOut, and ends exactly at the start. The float strength shakes x and y only; randomness is unused.
@@ -59,7 +59,7 @@ namespace DG.Tweening
                     if (p >= 1f || p <= 0f) { t.localPosition = start; return; }
                     float x = p * n;
                     int i = Math.Min((int)x, n - 1);
-                    t.localPosition = Snap(start + points[i] + (points[i + 1] - points[i]) * (x - i), snapping);
+                    t.localPosition = start + points[i] + (points[i + 1] - points[i]) * (x - i);
                 };
             });
 
@@ -89,27 +89,26 @@ namespace DG.Tweening
         public static Tweener DOColor(this Graphic g, Color endValue, float duration) =>
             Col(g, () => g.color, c => g.color = c, endValue, duration);
 
-        // Helpers: relative makes end = start + end.
+        // Helpers: the start value is read when the tween starts; only rotations are made relative (CustomAnim1).
         internal static Tweener Float(UnityEngine.Object target, Func<float> get, Action<float> set, float end, float duration) =>
             new Tweener(target, duration, tw =>
             {
-                float s = get(), e = tw.relative ? s + end : end;
-                return p => set(s + (e - s) * p);
+                float s = get();
+                return p => set(s + (end - s) * p);
             });
 
         static Tweener Vec(UnityEngine.Object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration) =>
             new Tweener(target, duration, tw =>
             {
-                Vector3 s = get(), e = tw.relative ? s + end : end;
-                return p => set(Vector3.LerpUnclamped(s, e, p));
+                Vector3 s = get();
+                return p => set(Vector3.LerpUnclamped(s, end, p));
             });
 
         static Tweener Col(UnityEngine.Object target, Func<Color> get, Action<Color> set, Color end, float duration) =>
             new Tweener(target, duration, tw =>
             {
                 Color s = get();
-                Color e = tw.relative ? new Color(s.r + end.r, s.g + end.g, s.b + end.b, s.a + end.a) : end;
-                return p => set(Color.LerpUnclamped(s, e, p));
+                return p => set(Color.LerpUnclamped(s, end, p));
             });
 
         static Tweener Rotate(Transform t, bool local, Vector3 euler, float duration) =>
@@ -137,8 +136,5 @@ namespace DG.Tweening
                     set(s + punch * (w < 0f ? w * elastic : w));
                 };
             });
-
-        static Vector3 Snap(Vector3 v, bool snapping) =>
-            snapping ? new Vector3(MathF.Round(v.x), MathF.Round(v.y), MathF.Round(v.z)) : v;
     }
 }
