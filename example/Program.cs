@@ -77,7 +77,8 @@ public static class Program
                 }
                 break;
             case "press" when w.Length == 2:
-                Button button = Find(w[1]) == null ? null : Find(w[1]).GetComponent<Button>();
+                GameObject pressed = Find(w[1]);
+                Button button = pressed == null ? null : pressed.GetComponent<Button>();
                 if (button == null)
                 {
                     return "no button named " + w[1];
