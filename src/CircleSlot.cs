@@ -355,6 +355,9 @@ public class CircleSlot : MonoBehaviour
         setZIndex();
 
         setupLeft();
+        setupRight();
+        setupTop();
+        setupBottom();
     }
     
     #region setup colors

@@ -3,16 +3,9 @@ using DG.Tweening;
 
 public class IncrementalAnimation : MonoBehaviour
 {
-    public static IncrementalAnimation instance = null;
-
     public int current;
     public Vector3[] positions;
     public float speed = 0.5f;
-
-    void Awake()
-    {
-        instance = this;
-    }
 
     public void next()
     {

@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class boss1 : MonoBehaviour
 {
-    public static boss1 instance = null;
-
     public enum RotateType
     {
         rotate,
@@ -56,11 +54,6 @@ public class boss1 : MonoBehaviour
     public autoSpin spin;
 
     int step;
-
-    void Awake()
-    {
-        instance = this;
-    }
 
     void Start()
     {
@@ -131,8 +124,11 @@ public class boss1 : MonoBehaviour
     void nextStep()
     {
         int bonus = sequences[step].bonusMoves;
-        functions.instance.add(bonus);
-        FloatingText.instance.triggerP("+" + bonus, transform.position);
+        if (bonus > 0)
+        {
+            functions.instance.add(bonus);
+            FloatingText.instance.triggerP("+" + bonus, transform.position);
+        }
 
         if (step + 1 < sequences.Count)
         {

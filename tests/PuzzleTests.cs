@@ -178,14 +178,20 @@ public class PuzzleTests : GameTest
     {
         LoadLevel();
         var slot = Add<CircleSlot>();
-        GameObject part = new GameObject("part", typeof(SpriteRenderer));
         foreach (var f in typeof(CircleSlot).GetFields())
         {
-            if (f.FieldType == typeof(GameObject)) f.SetValue(slot, part);
+            if (f.FieldType == typeof(GameObject)) f.SetValue(slot, new GameObject(f.Name, typeof(SpriteRenderer)));
         }
-        slot.baseNode = new GameObject("base", typeof(SpriteRenderer));
+        for (int i = 0; i < slot.EditableColors.Count; i++)
+        {
+            var c = slot.EditableColors[i];
+            c.symbol = LevelScene.MakeSprite(c.colorEnum.ToString());
+            slot.EditableColors[i] = c;
+        }
+        slot.LeftSlotColor = CircleSlot.Colors.Yellow;
         slot.TopSlotColor = CircleSlot.Colors.Red;
         slot.RightSlotColor = CircleSlot.Colors.Blue;
+        slot.BottomSlotColor = CircleSlot.Colors.Green;
         slot.MatchWith = CircleSlot.Colors.Blue;
         var checker = Add<CircleChecker>();
         checker.circle = slot;
@@ -193,6 +199,13 @@ public class PuzzleTests : GameTest
         checker.onSuccess.AddListener(() => s += "S");
         checker.onError.AddListener(() => s += "E");
         Host.Frame();
+        foreach (var (plate, symbol, color) in new[] { (slot.leftPlate, slot.leftSymbol, "Yellow"), (slot.topPlate, slot.topSymbol, "Red"),
+            (slot.rightPlate, slot.rightSymbol, "Blue"), (slot.bottomPlate, slot.bottomSymbol, "Green") })
+        {
+            var hex = slot.EditableColors.Find(h => h.colorEnum.ToString() == color);
+            Assert.Equal((Color)hex.color, plate.GetComponent<SpriteRenderer>().color);
+            Assert.Same(hex.symbol, symbol.GetComponent<SpriteRenderer>().sprite);
+        }
         checker.check("Red");
         Assert.Equal("4", Moves);
         Assert.Equal(1, LevelSettings.instance.getError());
