@@ -55,14 +55,13 @@ namespace DG.Tweening
         }
 
         // Like DOTween's safe mode: an exception in a tween or its callbacks is logged (and kept in Host.Errors,
-        // as the Host does for messages) and kills that tween.
+        // through the Host's own logging of failed messages) and kills that tween.
         static void Run(Tween t, float dt)
         {
             try { t.Advance(dt); }
             catch (Exception e)
             {
-                UnityEngine.Host.Errors.Add(e);
-                UnityEngine.Debug.LogError(e);
+                UnityEngine.Host.Fail(e);
                 t.Kill();
             }
         }

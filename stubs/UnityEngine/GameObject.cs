@@ -87,14 +87,7 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (Component c in components)
-            {
-                if (c is T t)
-                {
-                    return t;
-                }
-            }
-            return default(T);
+            return GetComponent(typeof(T)) is T t ? t : default(T);
         }
 
         public Component GetComponent(Type type)
