@@ -83,5 +83,6 @@ public class Cloud : MonoBehaviour
 
         WWW request = new WWW(url + "progress", payload, headers);
         yield return request;
+        request.Dispose();
     }
 }

@@ -102,7 +102,6 @@ public class GameCenter : MonoBehaviour
         if (achievements.Length == 0)
         {
             Debug.Log("no achievements");
-            isActive = false;
             return;
         }
 

@@ -65,6 +65,7 @@ public class CloudData
     public string uid;
     public string token;
     public string mail;
+    [NonSerialized]
     public string pwd;
 }
 [Serializable]
@@ -160,6 +161,7 @@ public class GameData : MonoBehaviour
             isReady = true;
             instance = this;
             loadAll();
+            oldWorldId = save.slot.currentWorld;
 
 
         }
@@ -285,7 +287,7 @@ public class GameData : MonoBehaviour
         if (File.Exists(fullPath))
         {
             save = new saveSlots();
-            FileStream file = File.Open(fullPath, FileMode.Open);
+            using FileStream file = File.Open(fullPath, FileMode.Open);
             save = (saveSlots)bf.Deserialize(file);
             save.options.lang = Application.systemLanguage.ToString();
             file.Close();
@@ -680,7 +682,7 @@ public class GameData : MonoBehaviour
             Level lvl = getLevel(levelId);
             lvl.time = time;
             lvl.hasCleared = true;
-            lvl.perfect = perfect;
+            lvl.perfect = lvl.perfect || perfect;
             if (rank >= lvl.rank)
             {
                 lvl.rank = rank;

@@ -108,6 +108,7 @@ public class MusicManager : MonoBehaviour {
 
   void setupTracks(int current){
     currentTrack = current;
+    isPlaying = true;
 
     if(onTrackOne){
       source2.Play();

@@ -196,7 +196,7 @@ public class MenuTests : GameTest
         Host.Reset();
         LoadScene(() => Add<GameCenter>());
         GameCenter.instance.trigger("win");
-        Assert.False(GameCenter.instance.isActive);
-        Assert.Equal(0, Count());
+        Assert.True(GameCenter.instance.isActive);
+        Assert.Equal(1, Count());
     }
 }

@@ -86,6 +86,7 @@ public class ProgressTests : GameTest
         Application.persistentDataPath = Data;
         LoadLevel();
         d = GameData.instance;
+        Assert.Equal(2, d.currentWorldId());
         Assert.True(d.worldIsPerfect(2));
         d.resetSlot(0);
         Assert.False(d.worldIsCleared(2));

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +12,9 @@ public class SaveTests : GameTest
         string file = Path.Combine(Data, "imprint_X.dat");
         Assert.True(File.Exists(file));
         GameData.instance.save.slot.powerups = 7;
+        GameData.instance.save.cloud.pwd = "hunter2";
         GameData.instance.saveAll();
+        Assert.DoesNotContain("hunter2", Encoding.UTF8.GetString(File.ReadAllBytes(file)));
 
         Host.Reset();
         Application.persistentDataPath = Data;

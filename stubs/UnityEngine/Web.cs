@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task task;
@@ -19,6 +19,9 @@ namespace UnityEngine
 
         public bool isDone => task.IsCompleted;
         public override bool keepWaiting => !isDone;
+
+        // The request and response are released when the task ends; nothing else is held.
+        public void Dispose() { }
 
         static async Task Send(string url, byte[] postData, Dictionary<string, string> headers)
         {
