@@ -211,7 +211,8 @@ public class Pause : MonoBehaviour
 
       isPaused = true;
 
-      Music.instance.setSnapshot("pause");
+      if (Music.instance != null)
+        Music.instance.setSnapshot("pause");
 
       Time.timeScale = 0f;
       DG.Tweening.DOTween.timeScale = 0f;

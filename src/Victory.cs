@@ -131,7 +131,9 @@ public class Victory : MonoBehaviour {
 	public void setPowerEnd(){
 		SFXManager.instance.Play("powerprogress");
 		if(ganinedPower){
-			Hero.instance.trigger("victory");
+			if(Hero.instance != null){
+				Hero.instance.trigger("victory");
+			}
 			powerBar2.DOSizeDelta(new Vector2(powerBarBaseSize.x, powerBarBaseSize.y), .5f).SetDelay(.25f).OnComplete(gainPowerAfterEnd);
 			GameData.instance.save.slot.powerups +=1;
 			GameData.instance.save.slot.powerpoints = 0;
@@ -379,7 +381,7 @@ public class Victory : MonoBehaviour {
 	}
 
 	private int calculateRank(float time, bool perfect, int moves, int errors){
-		if(Powers.instance.usedUnlock){
+		if(Powers.instance != null && Powers.instance.usedUnlock){
 			Powers.instance.usedUnlock = false;
 			return 0;
 		}

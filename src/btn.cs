@@ -82,8 +82,8 @@ public class btn : MonoBehaviour
     public void reset()
     {
         isDown = originalState;
-        originalReset = willReset;
-        isLocked = originalLock;
+        willReset = originalReset;
+        isLocked = originalLock || isFrozen;
         if (isFrozen || isTempLocked)
         {
             isDown = true;
@@ -284,7 +284,10 @@ public class btn : MonoBehaviour
 
         if (isDown)
         {
-            LevelSettings.instance.btnClick(Time.timeSinceLevelLoad, id);
+            if (LevelSettings.instance != null)
+            {
+                LevelSettings.instance.btnClick(Time.timeSinceLevelLoad, id);
+            }
             TriggerEvent("down");
             if (LevelSettings.instance != null)
             {

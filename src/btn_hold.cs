@@ -84,7 +84,7 @@ public class btn_hold : MonoBehaviour {
 	// Reset the button
 	public void reset () {
 		this.isDown = this.originalState;
-        this.isLocked = this.originalLock;
+        this.isLocked = this.originalLock || this.isFrozen;
 
         if(this.isFrozen || this.isTempLocked)
             this.isDown = true;
@@ -185,13 +185,17 @@ public class btn_hold : MonoBehaviour {
             if (SFXManager.instance != null)
                 SFXManager.instance.clickSound();
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            GameObject newObj = Instantiate(prefab, mousePos, Quaternion.identity);
-            Destroy(newObj, 0.5f);
+            if (prefab != null)
+            {
+                GameObject newObj = Instantiate(prefab, mousePos, Quaternion.identity);
+                Destroy(newObj, 0.5f);
+            }
             return;
         }
 
         this.isActive = true;
-        SFXManager.instance.startHum();
+        if (SFXManager.instance != null)
+            SFXManager.instance.startHum();
         this.setState();
         if(functions.instance != null)
             functions.instance.use();
@@ -219,6 +223,10 @@ public class btn_hold : MonoBehaviour {
     // Called when the mouse is up over the object
     void OnMouseUp()
     {
+        if (SFXManager.instance != null)
+            SFXManager.instance.stopHum();
+        this.isActive = false;
+
         if(isTouchUI()){
             return;
         }
@@ -239,18 +247,17 @@ public class btn_hold : MonoBehaviour {
             return;
         }
 
-        SFXManager.instance.stopHum();
-
-        this.isActive = false;
         this.isDown = !this.isDown;
 
         TriggerEvent("up");
 
         this.setState();
 
-        LevelSettings.instance.btnClick(Time.timeSinceLevelLoad, this.id);
         if (LevelSettings.instance != null)
+        {
+            LevelSettings.instance.btnClick(Time.timeSinceLevelLoad, this.id);
             LevelSettings.instance.addMove ();
+        }
         if (functions.instance != null)
             functions.instance.use ();
 

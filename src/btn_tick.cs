@@ -71,7 +71,7 @@ public class btn_tick : MonoBehaviour {
 	// Reset the button
 	public void reset () {
 		this.isDown = this.originalState;
-        this.isLocked = this.originalLock;
+        this.isLocked = this.originalLock || this.isFrozen;
 
         if(this.isFrozen || this.isTempLocked)
             this.isDown = true;
@@ -178,8 +178,11 @@ public class btn_tick : MonoBehaviour {
             if (SFXManager.instance != null)
                 SFXManager.instance.clickSound();
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            GameObject newObj = Instantiate(prefab, mousePos, Quaternion.identity);
-            Destroy(newObj, 0.5f);
+            if (prefab != null)
+            {
+                GameObject newObj = Instantiate(prefab, mousePos, Quaternion.identity);
+                Destroy(newObj, 0.5f);
+            }
             return;
         }
 
@@ -188,7 +191,8 @@ public class btn_tick : MonoBehaviour {
         this.setState();
         if(functions.instance != null)
             functions.instance.use();
-        LevelSettings.instance.addMove();
+        if (LevelSettings.instance != null)
+            LevelSettings.instance.addMove();
 
         TriggerEvent("down");
     }
@@ -239,7 +243,8 @@ public class btn_tick : MonoBehaviour {
         this.isActive = false;
         this.isDown = !this.isDown;
         this.setState();
-        LevelSettings.instance.addMove();
+        if (LevelSettings.instance != null)
+            LevelSettings.instance.addMove();
         if(resetOUp)
             current = 0;
         if (functions.instance != null)
@@ -254,7 +259,8 @@ public class btn_tick : MonoBehaviour {
         if (isFrozen || isTempLocked)
             return;
 
-        current = 0;
+        if (resetOUp)
+            current = 0;
         StopAllCoroutines();
         isTriggering = false;
         isDown = false;
@@ -267,7 +273,7 @@ public class btn_tick : MonoBehaviour {
     private IEnumerator triggerTick()
     {
 
-        if (EventSystem.current.IsPointerOverGameObject())
+        if (EventSystem.current != null && EventSystem.current.IsPointerOverGameObject())
         {
             resetBtn();
             yield break;
@@ -278,7 +284,7 @@ public class btn_tick : MonoBehaviour {
         isTriggering = true;
         yield return new WaitForSeconds(interval);
 
-        if (EventSystem.current.IsPointerOverGameObject())
+        if (EventSystem.current != null && EventSystem.current.IsPointerOverGameObject())
         {
             resetBtn();
             yield break;
@@ -301,13 +307,14 @@ public class btn_tick : MonoBehaviour {
 
     private void tick()
     {
-        if (EventSystem.current.IsPointerOverGameObject())
+        if (EventSystem.current != null && EventSystem.current.IsPointerOverGameObject())
         {
             resetBtn();
             return;
         }
         isTriggering = false;
-        SFXManager.instance.Play("tick");
+        if (SFXManager.instance != null)
+            SFXManager.instance.Play("tick");
         this.onTick.Invoke();
         if (drain > 0)
         {
@@ -317,7 +324,8 @@ public class btn_tick : MonoBehaviour {
         }
         if (serialEvents.Count > 0)
         {
-            
+            if (current >= serialEvents.Count)
+                current = 0;
             if (serialEvents[current] != null)
                 serialEvents[current].Invoke();
             current++;

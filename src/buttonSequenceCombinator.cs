@@ -95,6 +95,10 @@ public class buttonSequenceCombinator : MonoBehaviour
                     FloatingText.instance.triggerP("+" + bonusFunctions, transform.position);
                 }
             }
+            else if (currentT >= btns.Count)
+            {
+                currentT = 0;
+            }
         }
         else
         {

@@ -30,7 +30,7 @@ public class functions : MonoBehaviour
 
     public GameObject displayObject;
 
-    private bool checkAgain = true;
+    private bool checkAgain = false;
 
     public static functions Instance
     {

@@ -143,6 +143,49 @@ public class ButtonTests : GameTest
         Quaternion rotation = mover.rotation;
         Host.Run(1f);
         Assert.Equal(rotation, mover.rotation);
+
+        Host.MouseDown(h.gameObject);
+        Host.Run(0.5f);
+        h.setLock(); // locked while held: the release still lets go
+        Host.MouseUp(h.gameObject);
+        Assert.False(hum.isPlaying);
+        rotation = mover.rotation;
+        Host.Run(1f);
+        Assert.Equal(rotation, mover.rotation);
+    }
+
+    [Fact]
+    public void Job06_TickButton_FrozenStaysLockedAfterReset()
+    {
+        LoadLevel();
+        btn_tick t = Part<btn_tick>();
+        t.serialEvents.Add(new btn_tick.btn_tickEvent());
+        t.freeze();
+        t.reset();
+        Host.Hold(t.gameObject, 1.5f);
+        Assert.False(Played(SFXManager.instance.source, "tick"));
+        Assert.Equal("6", functions.instance.text.text);
+    }
+
+    [Fact]
+    public void Job05to07_Buttons_PlayWithoutLevelSettingsSoundOrEventSystem()
+    {
+        LoadScene(() => { });
+        btn b = Part<btn>();
+        btn_tick t = Part<btn_tick>();
+        btn_hold h = Part<btn_hold>();
+        int ticks = 0;
+        t.serialEvents.Add(new btn_tick.btn_tickEvent());
+        t.serialEvents[0].AddListener(() => ticks++);
+        Transform mover = new GameObject("Mover").transform;
+        h.MoveObjects.Add(new btn_hold.Mover { transform = mover, X = 10 });
+        Host.Click(b.gameObject);
+        Host.Hold(t.gameObject, 1.5f);
+        Host.Hold(h.gameObject, 1f);
+        Assert.Empty(Host.Errors);
+        Assert.True(b.isDown);
+        Assert.Equal(1, ticks);
+        Assert.Equal(10f, mover.position.x, 0);
     }
 
     [Fact]

@@ -53,6 +53,28 @@ public class PuzzleTests : GameTest
     }
 
     [Fact]
+    public void Job18_SequenceCombinator_FirstResetBeforeLast_StartsOver()
+    {
+        LoadLevel();
+        var seq = Add<buttonSequenceCombinator>();
+        seq.btns = new List<btn> { B("C"), B("A") };
+        foreach (btn b in seq.btns)
+        {
+            b.onDown.AddListener(seq.checkState);
+            b.onUp.AddListener(seq.checkState);
+        }
+        B("C").willReset = true;
+        Host.Frame();
+        Host.Click(Find("C"));
+        Host.Run(0.5f); // C back up on its own
+        Host.Click(Find("A"));
+        Assert.False(seq.checkLock());
+        Host.Click(Find("C"));
+        Assert.Empty(Host.Errors);
+        Assert.True(seq.checkLock());
+    }
+
+    [Fact]
     public void Job19_ComboToggler_TellsMixedAllDownAllUp()
     {
         LoadLevel();

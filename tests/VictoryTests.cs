@@ -43,6 +43,24 @@ public class VictoryTests : GameTest
         Assert.Equal("level2", SceneManager.GetActiveScene().name);
     }
 
+    [Fact]
+    public void Job10_Victory_WithoutHeroOrPowers_GainsPowerUp_ButtonsBack()
+    {
+        LoadLevel();
+        Object.Destroy(Hero.instance.gameObject);
+        Object.Destroy(Powers.instance.gameObject);
+        Host.Frame();
+        Hero.instance = null; // as in a scene that never had them
+        Powers.instance = null;
+        GameData.instance.save.slot.powerpoints = 90;
+        Win();
+        Host.Run(6f);
+        Assert.Empty(Host.Errors);
+        Assert.Equal(3, GameData.instance.levelRank("1-1"));
+        Assert.Equal(1, GameData.instance.save.slot.powerups);
+        Assert.True(Victory.instance.playButton.activeSelf);
+    }
+
     [Theory]
     [InlineData(1, 0, false, 3)]
     [InlineData(1, 1, false, 2)]
