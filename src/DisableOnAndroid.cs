@@ -4,6 +4,7 @@ public class DisableOnAndroid : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		gameObject.SetActive(false);
+		if (Application.platform == RuntimePlatform.Android)
+			gameObject.SetActive(false);
 	}
 }

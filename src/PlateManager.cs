@@ -28,6 +28,9 @@ public class PlateManager: MonoBehaviour
             avaiablePlates.Add(plates[i]);
           }
         }
+        if (avaiablePlates.Count == 0){
+          avaiablePlates.AddRange(plates);
+        }
 
         return avaiablePlates[Random.Range(0, avaiablePlates.Count)].transform.position;
 

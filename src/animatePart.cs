@@ -140,7 +140,7 @@ public class animatePart : MonoBehaviour
 
     public void AnimOpenDelay(float delay = 1f)
     {
-        if ((isClosed == false) && (isOpening == false)){
+        if ((isClosed == false) || (isOpening == true)){
             return;
         }
         isOpening = true;
@@ -180,7 +180,7 @@ public class animatePart : MonoBehaviour
 
     public void AnimCloseDelay(float delay = 1f)
     {
-        if((isClosed == true) && (isClosing == false))
+        if((isClosed == true) || (isClosing == true))
         {
             return;
         }

@@ -46,6 +46,7 @@ public class bossCollider : MonoBehaviour
         for (int i=0; i<sprites.Length; i++) {
             if (sprites[i] != null) 
             {
+                DOTween.Kill("bf_"+i);
                 sprites[i].DOFade(alpha, 0.25f).SetId("bf_"+i);
             }
         }

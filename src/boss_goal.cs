@@ -210,6 +210,7 @@ public class boss_goal : MonoBehaviour
     public void deactivate()
     {
         deactivateLights();
+        StopAllCoroutines();
         shouldRotate = false;
         spin.isActive = false;
         isActive = false;

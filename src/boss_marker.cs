@@ -162,7 +162,7 @@ public class boss_marker : MonoBehaviour
 
         DOTween.Kill(id + "anim");
         transform.DOLocalMove(new Vector2(0, 0), 1).SetId(id + "_end_move");
-        transform.DOLocalRotate(new Vector3(0, 0, 0), 1, RotateMode.Fast).OnComplete(onSetupComplete).SetId(id + "_end_rotate");
+        transform.DOLocalRotate(new Vector3(0, 0, 0), 1, RotateMode.Fast).OnComplete(setDeactivated).SetId(id + "_end_rotate");
     }
 
     public void setDeactivated()

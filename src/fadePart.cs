@@ -149,7 +149,7 @@ public class fadePart : MonoBehaviour
         foreach (SpriteRenderer i in ChildrenRenderers)
         {
             i.color = new Color(i.color.r, i.color.g, i.color.b, 0);
-            i.DOFade(1, openSpeed).SetEase(Ease.Linear);
+            i.DOFade(1, openSpeed).SetEase(Ease.Linear).SetId(id);
         }
 
         MainRenderer.DOFade(1, openSpeed).SetEase(Ease.Linear).SetId(id).OnComplete(AnimOpenEnd);
@@ -166,7 +166,7 @@ public class fadePart : MonoBehaviour
         }
         foreach (SpriteRenderer i in ChildrenRenderers)
         {
-            i.DOFade(0, closeSpeed).SetEase(Ease.Linear);
+            i.DOFade(0, closeSpeed).SetEase(Ease.Linear).SetId(id);
         }
         MainRenderer.DOFade(0, closeSpeed).SetEase(Ease.Linear).SetId(id).OnComplete(AnimCloseEnd);
 

@@ -22,7 +22,7 @@ public class orbit : MonoBehaviour
 
         originalPos = new Vector2(transform.localPosition.x, transform.localPosition.y);
 
-        spinspeed = 100f;
+        spinspeed = Mathf.Sign(spinspeed) * 100f;
         rotate();
     }
 
@@ -37,5 +37,6 @@ public class orbit : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        rotate();
     }
 }

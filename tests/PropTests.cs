@@ -86,6 +86,10 @@ public class PropTests : GameTest
         orbit o = null;
         LoadScene(() => { o = Add<orbit>(); o.transform.localPosition = new Vector3(50, 0, 0); });
         Assert.Equal(20f, (o.transform.localPosition - new Vector3(50, 0, 0)).magnitude, 3);
+        Vector3 placed = o.transform.localPosition;
+        Host.Run(0.1f);
+        Assert.NotEqual(placed, o.transform.localPosition);
+        Assert.Equal(20f, (o.transform.localPosition - new Vector3(50, 0, 0)).magnitude, 3);
     }
 
     [Fact]
@@ -284,6 +288,9 @@ public class PropTests : GameTest
         });
         Assert.True(m.plates[1].isColliding);
         Assert.True(m.RandomPosition() == Vector2.zero);
+        m.plates[0].transform.position = new Vector3(5, 0, 0); // both covered: any plate will do
+        Host.Frame();
+        Assert.True(m.RandomPosition() == new Vector2(5, 0));
         Find("rock").transform.position = new Vector3(9, 9, 0);
         Host.Frame();
         Assert.False(m.plates[1].isColliding);
@@ -297,7 +304,7 @@ public class PropTests : GameTest
         GameData.instance.save.slot.powerups = q;
         Component[] c = { Add<isDesktop>(), Add<isMobile>(), Add<isLowQuality>(), Add<isHighQuality>(), Add<hasPower>(), Add<DisableOnAndroid>() };
         Host.Frame();
-        Assert.Equal(new[] { false, true, q == 0, q == 1, q == 1, false }, c.Select(x => x.gameObject.activeSelf));
+        Assert.Equal(new[] { false, true, q == 0, q == 1, q == 1, true }, c.Select(x => x.gameObject.activeSelf));
     }
 
     [Fact]
