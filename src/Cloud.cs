@@ -67,10 +67,10 @@ public class Cloud : MonoBehaviour
 
         // recording buttons
         int i = 0;
-        foreach (KeyValuePair<float, string> boop in LevelSettings.instance.buttonClicks)
+        foreach (KeyValuePair<float, string> click in LevelSettings.instance.buttonClicks)
         {
-            jsonData["buttons"][i]["time"].AsFloat = boop.Key;
-            jsonData["buttons"][i]["btn"] = boop.Value;
+            jsonData["buttons"][i]["time"].AsFloat = click.Key;
+            jsonData["buttons"][i]["btn"] = click.Value;
             i++;
         }
 

@@ -21,18 +21,18 @@ public class PlateManager: MonoBehaviour
     public Vector2 RandomPosition()
     {
 
-        List<ColliderPlate> avaiablePlates = new List<ColliderPlate>();
+        List<ColliderPlate> availablePlates = new List<ColliderPlate>();
 
         for (var i = 0; i < plates.Length; i++){
           if(!plates[i].isColliding){
-            avaiablePlates.Add(plates[i]);
+            availablePlates.Add(plates[i]);
           }
         }
-        if (avaiablePlates.Count == 0){
-          avaiablePlates.AddRange(plates);
+        if (availablePlates.Count == 0){
+          availablePlates.AddRange(plates);
         }
 
-        return avaiablePlates[Random.Range(0, avaiablePlates.Count)].transform.position;
+        return availablePlates[Random.Range(0, availablePlates.Count)].transform.position;
 
 
     }

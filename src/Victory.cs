@@ -38,8 +38,8 @@ public class Victory : MonoBehaviour {
 	public Button[] btns;
 	public GameObject playButton;
 
-	private int remaning;
-	private bool ganinedPower;
+	private int remaining;
+	private bool gainedPower;
 
 	public static Victory Instance
 	{
@@ -97,9 +97,9 @@ public class Victory : MonoBehaviour {
 
 	public void setPowerBar(){
 		if(GameData.instance.save.slot.powerpoints >= GameData.instance.powerCount){
-			int powerremaning = GameData.instance.save.slot.powerpoints - GameData.instance.powerCount;
+			int powerRemaining = GameData.instance.save.slot.powerpoints - GameData.instance.powerCount;
 			GameData.instance.save.slot.powerpoints = 0;
-			GameData.instance.save.slot.powerpoints += powerremaning;
+			GameData.instance.save.slot.powerpoints += powerRemaining;
 			GameData.instance.save.slot.powerups += 1;
 		}
 		float percent = (float)GameData.instance.save.slot.powerpoints/(float)GameData.instance.powerCount;
@@ -112,10 +112,10 @@ public class Victory : MonoBehaviour {
 
 	public void animPowerUp(){
 		if(GameData.instance.save.slot.powerpoints >= GameData.instance.powerCount){
-			remaning = GameData.instance.save.slot.powerpoints - GameData.instance.powerCount;
-			ganinedPower = true;
-			if(remaning > 0){
-				powerupText.text = GameData.instance.powerCount +"/"+GameData.instance.powerCount+" + "+ remaning;
+			remaining = GameData.instance.save.slot.powerpoints - GameData.instance.powerCount;
+			gainedPower = true;
+			if(remaining > 0){
+				powerupText.text = GameData.instance.powerCount +"/"+GameData.instance.powerCount+" + "+ remaining;
 			}else{
 				powerupText.text = GameData.instance.powerCount+"/"+GameData.instance.powerCount;
 			}
@@ -130,7 +130,7 @@ public class Victory : MonoBehaviour {
 
 	public void setPowerEnd(){
 		SFXManager.instance.Play("powerprogress");
-		if(ganinedPower){
+		if(gainedPower){
 			if(Hero.instance != null){
 				Hero.instance.trigger("victory");
 			}
@@ -143,7 +143,7 @@ public class Victory : MonoBehaviour {
 			float newSize = powerBarBaseSize.x * percent;
 			powerBar2.DOSizeDelta(new Vector2(newSize, powerBarBaseSize.y), .5f).SetDelay(.25f).OnComplete(enableButtons);
 		}
-		ganinedPower = false;
+		gainedPower = false;
 	}
 
 	public void gainPowerAfterEnd(){
@@ -152,9 +152,9 @@ public class Victory : MonoBehaviour {
 		powerBar1.sizeDelta = new Vector2(0, powerBarBaseSize.y);
 		powerBar2.sizeDelta = new Vector2(0, powerBarBaseSize.y);
 		SFXManager.instance.Play("gainPower");
-		if(remaning > 0){
-			GameData.instance.save.slot.powerpoints = remaning;
-			remaning = 0;
+		if(remaining > 0){
+			GameData.instance.save.slot.powerpoints = remaining;
+			remaining = 0;
 			percent = (float)GameData.instance.save.slot.powerpoints/(float)GameData.instance.powerCount;
 			newSize = powerBarBaseSize.x * percent;
 			powerupText.text = GameData.instance.save.slot.powerpoints+"/"+GameData.instance.powerCount;

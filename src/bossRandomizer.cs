@@ -87,7 +87,7 @@ public class bossRandomizer : MonoBehaviour
         return r;
     }
 
-    private boss1.boss_circle_settings AddCircle(bool syncronized, bool rotateBoss)
+    private boss1.boss_circle_settings AddCircle(bool synchronized, bool rotateBoss)
     {
         bool resetOnFail = false;
         boss1.RotateType type = PickType();
@@ -109,7 +109,7 @@ public class bossRandomizer : MonoBehaviour
         }
 
         float delay = 0f;
-        if (!syncronized)
+        if (!synchronized)
         {
             delay = Mathf.Min(Mathf.Max(Random.value * 2f, 0.1f), 4);
         }

@@ -257,10 +257,10 @@ public class musicState : MonoBehaviour
         sSource.DOFade(0, fadeSpeed).SetEase(Ease.Linear).SetId(id + "_outend");
     }
 
-    private void PlaySoundWithCallback(AudioSource auidSource)
+    private void PlaySoundWithCallback(AudioSource audioSource)
     {
-        auidSource.Play();
-        StartCoroutine(DelayedCallback(auidSource.clip.length - fadeSpeed));
+        audioSource.Play();
+        StartCoroutine(DelayedCallback(audioSource.clip.length - fadeSpeed));
     }
 
     private IEnumerator DelayedCallback(float time)
