@@ -19,7 +19,7 @@ public class ContinueUI : MonoBehaviour
 
     public void openLevel()
     {
-        goToScene.instance.OpenPanel(GameData.instance.getCurrentLeveLName());
+        goToScene.instance.OpenPanel(GameData.instance.getCurrentLevelName());
     }
 
     // Use this for initialization

@@ -740,7 +740,7 @@ public class GameData : MonoBehaviour
         return save.slot.currentLvl;
     }
 
-    public string getCurrentLeveLName()
+    public string getCurrentLevelName()
     {
         return save.slot.currentLvlName;
     }

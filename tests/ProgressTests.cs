@@ -11,7 +11,7 @@ public class ProgressTests : GameTest
         LoadLevel();
         GameData d = GameData.instance;
         Assert.Equal("1-1", d.getCurrentLevelId());
-        Assert.Equal("level1", d.getCurrentLeveLName());
+        Assert.Equal("level1", d.getCurrentLevelName());
         d.played("1-1");
         d.failed("1-1");
         d.failed("1-1");
