@@ -22,7 +22,7 @@ public class Feedback : MonoBehaviour
         SFXManager.instance.clickSound();
         var wp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-        GameObject g = Instantiate(prefab, wp, Quaternion.identity) as GameObject;
+        GameObject g = Instantiate(prefab, wp, Quaternion.identity);
         Destroy(g, 0.5f);
     }
     bool isTouchUI()

@@ -93,7 +93,7 @@ public class Powers : MonoBehaviour {
     void inActivateButton(GameObject btn)
     {
 
-      Text t = (btn.GetComponentsInChildren<Text>(true) as Text[])[0];
+      Text t = btn.GetComponentsInChildren<Text>(true)[0];
       Color cc = t.color;
       cc.a = 0.5f;
       t.color = cc;
@@ -107,7 +107,7 @@ public class Powers : MonoBehaviour {
     void activateButton(GameObject btn)
     {
 
-      Text t = (btn.GetComponentsInChildren<Text>(true) as Text[])[0];
+      Text t = btn.GetComponentsInChildren<Text>(true)[0];
       Color cc = t.color;
       cc.a = 1f;
       t.color = cc;

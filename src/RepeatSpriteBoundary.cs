@@ -16,7 +16,7 @@ public class RepeatSpriteBoundary : MonoBehaviour {
         childSprite.sprite = sprite.sprite;
 
 				for (int i = 1, l = (int)Mathf.Round(sprite.bounds.size.y); i < l; i++){
-					GameObject childY = (GameObject)Instantiate(child);
+					GameObject childY = Instantiate(child);
 					childY.transform.position = transform.position - new Vector3(0f, spriteSize.y, 0f) * i;
 					childY.transform.parent = transform;
 				}
