@@ -302,16 +302,14 @@ public class GameData : MonoBehaviour
 
     bool levelExists(string levelId)
     {
-        bool exist = false;
         foreach (Level lvl in save.slot.progress.lvls)
         {
             if (lvl.id == levelId)
             {
-                exist = true;
-                return exist;
+                return true;
             }
         }
-        return exist;
+        return false;
     }
 
     Level getLevel(string levelId)
@@ -322,7 +320,6 @@ public class GameData : MonoBehaviour
         {
             if (lvl.id == levelId)
             {
-                currentLevel = lvl;
                 return lvl;
             }
         }
@@ -446,8 +443,7 @@ public class GameData : MonoBehaviour
 
     public int currentWorldId()
     {
-        saveData sd = save.slot;
-        return sd.currentWorld;
+        return save.slot.currentWorld;
     }
     public void setCurrentWorld(int id)
     {

@@ -132,7 +132,7 @@ public class Powers : MonoBehaviour {
     public void SpawnBonus()
     {
         SFXManager.instance.Success();
-        GameObject g = Instantiate(powerup, randomPos(), Quaternion.identity);
+        Instantiate(powerup, randomPos(), Quaternion.identity);
     }
 
     void calculateButtons(){

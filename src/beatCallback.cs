@@ -83,7 +83,6 @@ public class beatCallback : MonoBehaviour
             return;
         }
         hasSetup = true;
-        hasSetup = true;
         mats = null;
         this.enabled = false;
     }

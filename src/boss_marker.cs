@@ -28,13 +28,13 @@ public class boss_marker : MonoBehaviour
 
         StopAllCoroutines();
         speed = settings.speed;
-        distance = settings.distance; ;
+        distance = settings.distance;
         clockwise = settings.clockwise;
         spin.speed = Mathf.Min(Mathf.RoundToInt(settings.speed * 50), 300);
         spin.clockwise = !settings.clockwise;
         isActive = false;
         spin.isActive = true;
-        direction = settings.direction; ;
+        direction = settings.direction;
         type = settings.type;
 
         if (clockwise)

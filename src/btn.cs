@@ -130,7 +130,6 @@ public class btn : MonoBehaviour
         isFrozen = true;
         isDown = true;
         willReset = false;
-        isDown = true;
         resetSprite();
         setState();
     }
