@@ -38,12 +38,12 @@ public class TweenColors : MonoBehaviour {
 			current = 0;
 		}
 		if(img != null){
-			img.DOColor(colors[current], duration).SetId<Tweener>(id).SetEase(Ease.Linear).OnComplete(tweenColor);
+			img.DOColor(colors[current], duration).SetId(id).SetEase(Ease.Linear).OnComplete(tweenColor);
 		}else{
 			if(sprite != null){
-				sprite.DOColor(colors[current], duration).SetId<Tweener>(id).SetEase(Ease.Linear).OnComplete(tweenColor);
+				sprite.DOColor(colors[current], duration).SetId(id).SetEase(Ease.Linear).OnComplete(tweenColor);
 			}else{
-				currentText.DOColor(colors[current], duration).SetId<Tweener>(id).SetEase(Ease.Linear).OnComplete(tweenColor);
+				currentText.DOColor(colors[current], duration).SetId(id).SetEase(Ease.Linear).OnComplete(tweenColor);
 			}
 		}
 	}

@@ -14,8 +14,8 @@ public class autoTween : MonoBehaviour {
 
     [System.Serializable]
     public class autoTweenEvent : UnityEvent { }
-    public autoTween.autoTweenEvent onEnter;
-    public autoTween.autoTweenEvent onLeave;
+    public autoTweenEvent onEnter;
+    public autoTweenEvent onLeave;
     
     private bool ready = true;
     // Use this for initialization
